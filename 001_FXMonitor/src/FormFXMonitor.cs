@@ -191,7 +191,7 @@ namespace FXMonitor
                 return;
 
             DialogResult rslt = MessageBox.Show(
-                string.Format("Delete Trigger: {0} - {1}", nIndex, FXRate.TypeToString(trigger.FxPair)),
+                string.Format("Delete Trigger: {0} - {1}", nIndex+1, FXRate.TypeToString(trigger.FxPair)),
                 "Confirm", MessageBoxButtons.YesNo);
             if(rslt==DialogResult.No)
                 return;
@@ -221,6 +221,15 @@ namespace FXMonitor
 
                 toolStripStatusLabel1.Text = m_strXMLFile;
             }
+        }
+
+        private void saveToolStripMenuItem_Click(object sender, System.EventArgs e)
+        {
+            // With no file chosen yet, Save asks for one as Save As does.
+            if(m_strXMLFile.Length>0)
+                SaveData2XML();
+            else
+                saveAsToolStripMenuItem_Click(sender, e);
         }
 
         private void saveAsToolStripMenuItem_Click(object sender, System.EventArgs e)
@@ -861,6 +870,7 @@ namespace FXMonitor
             this.saveToolStripMenuItem.Name = "saveToolStripMenuItem";
             this.saveToolStripMenuItem.Size = new System.Drawing.Size(132, 22);
             this.saveToolStripMenuItem.Text = "Save";
+            this.saveToolStripMenuItem.Click += new System.EventHandler(this.saveToolStripMenuItem_Click);
             // 
             // saveAsToolStripMenuItem
             // 
