@@ -25,7 +25,7 @@ namespace FXMonitor.Tests
         public QuoteTests()
         {
             Directory.CreateDirectory(m_strDir);
-            File.WriteAllText(Path.Combine(m_strDir, "rates.txt"), "EUR/USD 1.2345 1.2347\nUSD/JPY 118.45 118.48\n");
+            File.WriteAllText(Path.Combine(m_strDir, "rates.txt"), "EUR/USD,1.2345,1.2347\nUSD/JPY,118.45,118.48\n");
             m_site = new StubSite(m_strDir);
         }
 
