@@ -557,10 +557,10 @@ namespace FXMonitor
                 if(ft.Active && IsTriggerMatched(ft, rate))
                 {
                     listView1.Items[i].BackColor = Color.Red;
-                    // Only the displayed cell changes, and it gets the quote text that fired, not
-                    // a time. The FXTrigger keeps its own LatestTriggeredTime, so saving writes
-                    // whatever that field held.
-                    listView1.Items[i].SubItems[7].Text = listView1.Items[i].SubItems[5].Text;
+                    // The trigger keeps the time of the rate that fired it, so the cell, the saved
+                    // file and a reloaded row show the same time.
+                    ft.LatestTriggeredTime = rate.Time;
+                    listView1.Items[i].SubItems[7].Text = ft.LatestTriggeredTime.ToString();
                     // A matched trigger with an empty audio path turns red but adds no sound. If
                     // no matched trigger has a sound, no message is shown either.
                     if(ft.AlertAudioFilePath.Length>0)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using HTMLToolKit;
 using Xunit;
 
@@ -57,13 +58,27 @@ namespace FXMonitor.Tests
 
                 Assert.StartsWith("1.2347/1.2345 ", matched.SubItems[5].Text);
                 Assert.Equal(Color.Red, matched.BackColor);
-                Assert.Equal(matched.SubItems[5].Text, matched.SubItems[7].Text);
                 Assert.StartsWith("1.2347/1.2345 ", unmatched.SubItems[5].Text);
                 Assert.Equal(Color.White, unmatched.BackColor);
                 Assert.StartsWith("118.48/118.45 ", inactive.SubItems[5].Text);
                 Assert.Equal(Color.White, inactive.BackColor);
                 Assert.Equal("old", missing.SubItems[5].Text);
                 Assert.Equal(Color.Yellow, missing.BackColor);
+
+                // The matched trigger keeps the time of the rate that fired it, in the row and in
+                // the saved file; an unmatched one stays empty.
+                DateTime dtFired = Ui.Get<FXQuote>(form, "m_LatestFXQuote").GetQuote(ForexType.EUR_USD).Time;
+                Assert.Equal(dtFired, ((FXTrigger)matched.Tag).LatestTriggeredTime);
+                Assert.Equal(dtFired.ToString(), matched.SubItems[7].Text);
+                Assert.Equal("", unmatched.SubItems[7].Text);
+                string strPath = Path.Combine(m_strDir, "fired.xml");
+                Ui.Set(form, "m_strXMLFile", strPath);
+                Ui.Click(form, "saveToolStripMenuItem_Click");
+                XmlDocument doc = new XmlDocument();
+                doc.Load(strPath);
+                XmlNodeList saved = doc.GetElementsByTagName("Trigger");
+                Assert.Equal(dtFired.ToString(), saved[0].Attributes["LastTimeTriggered"].Value);
+                Assert.Equal("", saved[1].Attributes["LastTimeTriggered"].Value);
             });
         }
 
