@@ -5,6 +5,7 @@
  * missing from a later page keep their older rates.
  */
 using System;
+using System.Globalization;
 
 
 namespace HTMLToolKit
@@ -83,8 +84,7 @@ namespace HTMLToolKit
             if (type == ForexType.UNKNOW)
                 return null;
 
-            // The rate is returned even when the price cell can't be read; it then keeps Bid and
-            // Ask at 0, and GetAllRates still stores it.
+            // A price cell that can't be read gives no rate, so the pair keeps its older quote.
             FXRate rate = new FXRate(type);
 
             strLine = BaseHTMLParser.LocateTo(strLine, "<td");
@@ -98,6 +98,8 @@ namespace HTMLToolKit
                 rate.Bid = bid;
                 m_FxQuote.SetQuote(rate);
             }
+            else
+                return null;
                         
             return rate;
         }
@@ -117,11 +119,18 @@ namespace HTMLToolKit
             string strFirstDigit = s2;
             // The part after the slash holds only the ask's last two digits, so the ask is rebuilt
             // from the bid's text minus its last two characters: "1.2345/47" gives bid 1.2345 and
-            // ask "1.23"+"47" = 1.2347. double.Parse uses the current culture and throws on text
-            // it can't read.
-            s2 = s1.Substring(0, s1.Length - 2) + s2;
-            ask = double.Parse(s2);
-            bid = double.Parse(s1);
+            // ask "1.23"+"47" = 1.2347. The page writes a dot before the decimals whatever the
+            // culture; text that can't be read gives false.
+            try
+            {
+                s2 = s1.Substring(0, s1.Length - 2) + s2;
+                ask = double.Parse(s2, CultureInfo.InvariantCulture);
+                bid = double.Parse(s1, CultureInfo.InvariantCulture);
+            }
+            catch
+            {
+                return false;
+            }
             // An ask below the bid means the short digits rolled over, so the leading part goes up
             // by one unit of its last digit: "1.2398/02" turns "1.23" into 123, then 124 and
             // "1.24", giving ask 1.2402; lost zeros are padded back, so "0.09" goes to 10, "010"
@@ -138,7 +147,7 @@ namespace HTMLToolKit
                     strDigits = "0" + strDigits;
                 strDigits = strDigits.Insert(i_pos, ".");
 
-                ask = double.Parse(strDigits + strFirstDigit);
+                ask = double.Parse(strDigits + strFirstDigit, CultureInfo.InvariantCulture);
             }
             return true;
 

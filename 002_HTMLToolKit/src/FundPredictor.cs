@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace HTMLToolKit
 {
@@ -69,6 +70,8 @@ namespace HTMLToolKit
             strLink = string.Format("http://finance.yahoo.com{0}", strQuoteLink);
 
             string strHoldQuote = WebWalker.GetReturnFromSite(false, strLink);
+            if (strHoldQuote == null || strHoldQuote.Length <= 0)
+                return false;
 
             GetHoldingQuotes(strHoldQuote);
 
@@ -82,7 +85,9 @@ namespace HTMLToolKit
                 dTotalChange += item.Percentage * item.ChangeRate / 100.0;
             }
             // Normalises by the listed weight so holdings need not sum to 100; with no holdings
-            // this divides by zero and gives NaN.
+            // there is nothing to predict from.
+            if (dTotalPercentage <= 0)
+                return false;
             m_dPredictChange = (dTotalChange * 100.0) / dTotalPercentage;
             return true;
         }
@@ -131,7 +136,7 @@ namespace HTMLToolKit
             double dValue = -1;
             try
             {
-                dValue = double.Parse(strLatestValue);
+                dValue = double.Parse(strLatestValue, CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -146,8 +151,8 @@ namespace HTMLToolKit
 
             HTMLReader reader = new HTMLReader(strLines);
 
-            // Reads up to ten rows; rows whose symbol is N/A or whose percentage fails to parse
-            // are skipped.
+            // Reads up to ten rows, fewer when the table ends; rows whose symbol is N/A or whose
+            // percentage fails to parse are skipped.
             if (!reader.GoTo("TOP 10 HOLDINGS", true))
                 return;
 
@@ -159,13 +164,15 @@ namespace HTMLToolKit
                 item.Name = reader.ReadNextTag("td");
 
                 string strSymbol = reader.ReadNextTag("td");
+                if (strSymbol == null)
+                    break;
                 if (string.Compare(strSymbol.Trim(), "N/A") == 0)
                     continue;
 
                 item.Symbol = HTMLReader.RemoveHTMLTags(strSymbol);
                 try
                 {
-                    item.Percentage = double.Parse(reader.ReadNextTag("td"));
+                    item.Percentage = double.Parse(reader.ReadNextTag("td"), CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -191,6 +198,9 @@ namespace HTMLToolKit
             {
                 reader.GoTo("<tr>", false);
                 strSymbol = reader.ReadNextTag("a");
+                // The page may list fewer rows than there are holdings.
+                if (strSymbol == null)
+                    break;
                 if (!m_htHoldingItems.ContainsKey(strSymbol.Trim()))
                     continue;
 
@@ -212,7 +222,15 @@ namespace HTMLToolKit
                 if (!bPositive)
                     strValue = "-" + strValue;
 
-                item.ChangeRate = double.Parse(strValue);
+                // A change the page shows as text, such as N/A, leaves the holding at no change.
+                try
+                {
+                    item.ChangeRate = double.Parse(strValue, CultureInfo.InvariantCulture);
+                }
+                catch
+                {
+                    continue;
+                }
                 nFound++;
                 // Stops once every holding has a quote.
                 if (nFound >= m_htHoldingItems.Count)

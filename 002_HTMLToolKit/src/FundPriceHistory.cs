@@ -74,9 +74,9 @@ namespace HTMLToolKit
 
         public double GetMA(int nSatrIndex, int nDays)
         {
-            // Needs one entry beyond the window, so 5 days require at least 6 prices; otherwise
+            // The window must fit, so 5 days from index 0 require at least 5 prices; otherwise
             // returns 0, which callers read as unknown.
-            if (nSatrIndex < 0 || nSatrIndex + nDays > m_dPriceList.Count - 1)
+            if (nSatrIndex < 0 || nSatrIndex + nDays > m_dPriceList.Count)
                 return 0;
 
             double retValue = 0;

@@ -49,8 +49,7 @@ namespace HTMLToolKit
             }
 
             int nIndex = strOrg.IndexOf(strKey, CurrentPosition);
-            // A match at index 0 or at the cursor is treated as not found.
-            if (nIndex > 0 && nIndex != CurrentPosition)
+            if (nIndex >= 0)
             {
                 // Leaves the cursor just past the key.
                 m_nCurCursor = nIndex + strKey.Length;
@@ -181,10 +180,12 @@ namespace HTMLToolKit
                 return null;
             if (strRead.Length == 0)
                 return strRead;
+            // nEnd is -1 when no closing tag exists.
+            if (nEnd < 0)
+                return null;
 
             // Skips "</" plus the tag name; the closing '>' is left for the next search.
             m_nCurCursor = nEnd + strTag.Length + 2;
-            // nEnd is -1 when no closing tag exists, which makes this length negative.
             strRead = strRead.Substring(0, nEnd - nStart);
 
             int nIndex = strRead.IndexOf(">");
@@ -214,16 +215,17 @@ namespace HTMLToolKit
             if (nIndex < 0)
                 return "";
 
-            // Starts at "=", which is removed below along with quotes and '>'.
+            // Starts at "=", which is removed below along with quotes; the link runs to the tag's
+            // '>' or to the first space before it.
             strData = strData.Substring(nIndex + 4).Trim() ;
-            strData = strData.Replace(">", "");
+            strData = strData.Split('>')[0];
             strData = strData.Replace("\"", "");
             strData = strData.Replace("'", "");
             strData = strData.Trim();
             if (strData[0] == '=')
                 strData = strData.Remove(0, 1);
 
-            return strData;
+            return strData.Trim().Split(' ')[0];
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace HTMLToolKit
 {
@@ -44,7 +45,7 @@ namespace HTMLToolKit
                     m_dtEndDate = dtDate;
 
                 strPrice = Extract(strOneRow, "<td>", "</td>");
-                aPriceHistory.AddPrice(dtDate, double.Parse(strPrice));
+                aPriceHistory.AddPrice(dtDate, double.Parse(strPrice, CultureInfo.InvariantCulture));
             }
             // strDate still holds the last row's date, the oldest, which becomes BeginDate.
             if (strDate.Length > 0)

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using HTMLToolKit;
 using Xunit;
 
@@ -38,7 +41,8 @@ namespace FXMonitor.Tests
             using (new StubSite(StubSite.STUB_DATA))
             {
                 FundPredictor predictor = new FundPredictor();
-                Assert.True(predictor.GetQuote("demox"));
+                // The pages' dot decimals read the same under a culture with a decimal comma.
+                Ui.InCulture("de-DE", () => Assert.True(predictor.GetQuote("demox")));
                 Assert.Equal(21.00, predictor.LatestPrice);
                 Assert.Equal(new DateTime(2026, 12, 18), predictor.LatestPriceDate);
                 // AAA 20% at +1%, BBB 10% at -1%, CCC 10% at +2.5%: (20 - 10 + 25) / 40 = 0.875%.
@@ -48,7 +52,37 @@ namespace FXMonitor.Tests
         }
 
         [Fact]
-        public void GetMAAveragesItsWindowAndNeedsOnePriceMore()
+        public void FundPredictorFailsWithoutTheQuotesPageAndReadsShortPages()
+        {
+            // ZZZ has no prices, so the stand-in can't build the holdings' quotes page.
+            string strDir = Path.Combine(Path.GetTempPath(), "fxmonitor-fund-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(strDir, "prices"));
+            Directory.CreateDirectory(Path.Combine(strDir, "holdings"));
+            File.WriteAllText(Path.Combine(strDir, "prices", "FUNDX.txt"), "2026-12-18,10\n");
+            File.WriteAllText(Path.Combine(strDir, "holdings", "FUNDX.txt"), "Zed,ZZZ,50\n");
+            try
+            {
+                using (new StubSite(strDir))
+                    Assert.False(new FundPredictor().GetQuote("FUNDX"));
+            }
+            finally
+            {
+                Directory.Delete(strDir, true);
+            }
+
+            // Two holding rows and one quote row, whose change is not available.
+            FundPredictor predictor = new FundPredictor();
+            Ui.Call(predictor, "GetHoldings", "<h2>TOP 10 HOLDINGS</h2><tr><th>YTD Return %</th></tr>" +
+                "<tr><td>A</td><td>AAA</td><td>20</td></tr><tr><td>B</td><td>BBB</td><td>10</td></tr></table>");
+            Ui.Call(predictor, "GetHoldingQuotes", "<h1>Get Quotes for Top 10 Holdings</h1><p>Related Info</p>" +
+                "<tr><td><a>AAA</a></td><td></td><td></td><td></td><td><span>N/A</span></td></tr></table>");
+            List<HoldItem> items = Ui.Get<List<HoldItem>>(predictor, "m_listHoldingItems");
+            Assert.Equal(new[] { "AAA", "BBB" }, items.Select(i => i.Symbol));
+            Assert.Equal(0, items[0].ChangeRate);
+        }
+
+        [Fact]
+        public void GetMAAveragesItsWindowWhereItFits()
         {
             FundPriceHistory history = new FundPriceHistory();
             DateTime dtNewest = new DateTime(2026, 12, 18);
@@ -57,7 +91,8 @@ namespace FXMonitor.Tests
             Assert.Equal(12, history.GetMA(5));
             Assert.Equal(13, history.GetMA(1, 5));
             Assert.Equal(13, history.GetMA(dtNewest.AddDays(-1), 5));
-            Assert.Equal(0, history.GetMA(2, 5));
+            Assert.Equal(14, history.GetMA(2, 5));
+            Assert.Equal(0, history.GetMA(3, 5));
             Assert.Equal(0, history.GetMA(dtNewest.AddDays(1), 5));
         }
 
@@ -96,9 +131,11 @@ namespace FXMonitor.Tests
         public void ThePriceParserTakesItsDatesFromTheFirstAndLastRows()
         {
             MutualFundPriceParser parser = new MutualFundPriceParser();
-            FundPriceHistory history = parser.MSN_Parse(
+            FundPriceHistory history = null;
+            // The page's dot decimals read the same under a culture with a decimal comma.
+            Ui.InCulture("de-DE", () => history = parser.MSN_Parse(
                 "<table id=\"htmChrtLst\"><tbody><tr><td>2026-12-18</td><td>11.5</td></tr>" +
-                "<tr><td>2026-12-17</td><td>11.25</td></tr><tr><td>2026-12-14</td><td>11</td></tr></tbody></table>");
+                "<tr><td>2026-12-17</td><td>11.25</td></tr><tr><td>2026-12-14</td><td>11</td></tr></tbody></table>"));
             Assert.Equal(new DateTime(2026, 12, 14), parser.BeginDate);
             Assert.Equal(new DateTime(2026, 12, 18), parser.EndDate);
             Assert.Equal(parser.BeginDate, history.BeginDate);
@@ -114,6 +151,10 @@ namespace FXMonitor.Tests
             Assert.Equal("1", reader.ReadNextTag("td"));
             Assert.Equal("2", reader.ReadNextTag("td"));
             Assert.Null(reader.ReadNextTag("td"));
+            // Other attributes and link text before the key are not part of the link; a tag
+            // that is never closed is not read.
+            Assert.Equal("/q/op?s=abc", new HTMLReader("<p><a href=\"/q/op?s=ABC\" class=\"c\">See Get Quotes</a>").GetLink("get quotes", true));
+            Assert.Null(new HTMLReader("<p><td>1").ReadNextTag("td"));
 
             Assert.Equal("cd", BaseHTMLParser.LocateTo("ab<TR>cd", "<tr>"));
             Assert.Equal("", BaseHTMLParser.LocateTo("abcd", "<tr>"));

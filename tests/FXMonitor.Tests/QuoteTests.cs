@@ -135,6 +135,12 @@ namespace FXMonitor.Tests
             Assert.Equal(1.2347, quote.GetQuote(ForexType.EUR_USD).Ask);
             Assert.Equal(118.48, quote.GetQuote(ForexType.USD_JPY).Ask);
             Assert.Null(quote.GetQuote(ForexType.GBP_USD));
+
+            // Price cells that can't be read leave the older quotes.
+            Ui.Call(receiver, "GetAllRates",
+                "<td>Low</td><tr><td class=\"ttextbold\">EUR/USD</td><td>N/A</td></tr><tr><td class=\"ttextbold\">USD/JPY</td><td>-</td></tr>");
+            Assert.Equal(1.2345, quote.GetQuote(ForexType.EUR_USD).Bid);
+            Assert.Equal(118.48, quote.GetQuote(ForexType.USD_JPY).Ask);
         }
 
         [Theory]
@@ -146,7 +152,8 @@ namespace FXMonitor.Tests
         {
             object[] args = { strAskBid, 0.0, 0.0 };
             MethodInfo method = typeof(FXRateReceiver).GetMethod("GetAskBid", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.True((bool)method.Invoke(new FXRateReceiver(), args));
+            // The page's dot decimals read the same under a culture with a decimal comma.
+            Ui.InCulture("de-DE", () => Assert.True((bool)method.Invoke(new FXRateReceiver(), args)));
             Assert.Equal(dAsk, (double)args[1], 10);
             Assert.Equal(dBid, (double)args[2], 10);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -186,6 +187,23 @@ namespace FXMonitor.Tests
             {
                 all.Add(c);
                 Collect(c, all);
+            }
+        }
+
+        /// <summary>
+        /// Runs the body under another culture, such as one with a decimal comma.
+        /// </summary>
+        public static void InCulture(string strName, Action body)
+        {
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo(strName);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
