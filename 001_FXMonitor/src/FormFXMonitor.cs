@@ -217,7 +217,9 @@ namespace FXMonitor
             if(DialogResult.OK==dlg.ShowDialog())
             {
                 this.m_strXMLFile = dlg.FileName;
-                LoadDataFromXML(m_strXMLFile);
+                // A file that could not be read whole is let go, so later edits don't overwrite it.
+                if(!LoadDataFromXML(m_strXMLFile))
+                    m_strXMLFile = "";
 
                 toolStripStatusLabel1.Text = m_strXMLFile;
             }
@@ -276,11 +278,11 @@ namespace FXMonitor
             try
             {
                 xmldoc.Load(strFilePath);
-                // Rows from the file are appended to whatever is already in the list. Nothing is
-                // cleared first.
+                // The file's rows replace whatever is in the list.
+                listView1.Items.Clear();
                 XmlNodeList nodes = xmldoc.GetElementsByTagName("FXTriggers");
-                // A file without an FXTriggers element counts as a successful load that adds
-                // nothing.
+                // A file without an FXTriggers element counts as a successful load that leaves
+                // the list empty.
                 if(nodes.Count<=0)
                     return true;
                 XmlNode root = nodes[0];
@@ -299,7 +301,8 @@ namespace FXMonitor
             catch
             {
                 // Any parse error ends the load with false. Rows added before the bad element stay
-                // in the list.
+                // in the list, and the user is told.
+                MessageBox.Show(string.Format("Failed to load all triggers from {0}.", strFilePath), "Load");
                 return false;
             }
 
@@ -404,7 +407,8 @@ namespace FXMonitor
             if(files.Length==1)
             {
                 this.m_strXMLFile = files[0];
-                LoadDataFromXML(m_strXMLFile);
+                if(!LoadDataFromXML(m_strXMLFile))
+                    m_strXMLFile = "";
 
                 toolStripStatusLabel1.Text = m_strXMLFile;
             }
@@ -537,6 +541,10 @@ namespace FXMonitor
         {
             if(null==m_LatestFXQuote)
                 return;
+            // A previous alert's audio thread ends soon after its message is closed; it is let
+            // finish before its list and stop flag are reset.
+            while(m_InAlerting && m_StopAlert)
+                Thread.Sleep(50);
             // The list and the stop flag are reset before the rows are scanned. If m_StopAlert
             // stayed true from the last round, a new audio thread would exit at once.
             m_AudioAlertList.Clear();

@@ -144,6 +144,9 @@ namespace FXMonitor.Tests
                 Ui.Answer(() => Ui.Click(form, "loadToolStripMenuItem_Click"), Ui.ChooseFile(strPath));
                 Assert.Equal(new[] { THREE_ROWS[0], THREE_ROWS[1], THREE_ROWS[2].Replace("1.6000", "1.6500") }, Ui.Cells(form));
                 Assert.Equal(strPath, Ui.Get<ToolStripStatusLabel>(form, "toolStripStatusLabel1").Text);
+                // Loading again replaces the rows.
+                Ui.Answer(() => Ui.Click(form, "loadToolStripMenuItem_Click"), Ui.ChooseFile(strPath));
+                Assert.Equal(3, Ui.Rows(form).Items.Count);
             });
         }
 
@@ -202,7 +205,7 @@ namespace FXMonitor.Tests
         }
 
         [Fact]
-        public void LoadReadsTypeAndCompareLooselyAndStopsAtAMissingOn()
+        public void LoadReadsTypeAndCompareLooselyAndStopsAtAMissingOnWithANotice()
         {
             string strPath = WriteFile("t.xml",
                 "<FXTriggers>" +
@@ -213,7 +216,10 @@ namespace FXMonitor.Tests
                 "</FXTriggers>");
             Ui.WithForm(form =>
             {
-                Assert.False((bool)Ui.Call(form, "LoadDataFromXML", strPath));
+                Ui.Answer(() => Ui.Click(form, "loadToolStripMenuItem_Click"), Ui.ChooseFile(strPath),
+                    Ui.Message("Failed to load all triggers from " + strPath + ".", DialogResult.OK));
+                // The file is let go, so an edit can't overwrite it with the rows read so far.
+                Assert.Equal("", Ui.Get<string>(form, "m_strXMLFile"));
                 Assert.Equal(new[]
                 {
                     "1\tEUR/USD\tBid(Sell)\t>=\t1.2000\t\tOn\t\t",
