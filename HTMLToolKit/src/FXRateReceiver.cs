@@ -44,10 +44,10 @@ namespace HTMLToolKit
         {
             if (SeedURL == null || SeedURL.Length <= 0)
                 return false;
-            string strRath = ww.GetStringFromSite(false, SeedURL);
-            if (strRath == null || strRath.Length <= 0)
+            string strHTML = ww.GetStringFromSite(false, SeedURL);
+            if (strHTML == null || strHTML.Length <= 0)
                 return false;
-            GetAllRates(strRath);
+            GetAllRates(strHTML);
             return true;
         }
         
@@ -112,20 +112,20 @@ namespace HTMLToolKit
             if (pos < 0)
                 return false;
 
-            string s1 = strAskBid.Substring(0, pos);
-            string s2 = strAskBid.Substring(pos + 1);
-            s2 = s2.Trim();
-            s1 = s1.Trim();
-            string strFirstDigit = s2;
+            string strBid = strAskBid.Substring(0, pos);
+            string strAsk = strAskBid.Substring(pos + 1);
+            strAsk = strAsk.Trim();
+            strBid = strBid.Trim();
+            string strAskDigits = strAsk;
             // The part after the slash holds only the ask's last two digits, so the ask is rebuilt
             // from the bid's text minus its last two characters: "1.2345/47" gives bid 1.2345 and
             // ask "1.23"+"47" = 1.2347. The page writes a dot before the decimals whatever the
             // culture; text that can't be read gives false.
             try
             {
-                s2 = s1.Substring(0, s1.Length - 2) + s2;
-                ask = double.Parse(s2, CultureInfo.InvariantCulture);
-                bid = double.Parse(s1, CultureInfo.InvariantCulture);
+                strAsk = strBid.Substring(0, strBid.Length - 2) + strAsk;
+                ask = double.Parse(strAsk, CultureInfo.InvariantCulture);
+                bid = double.Parse(strBid, CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -137,7 +137,7 @@ namespace HTMLToolKit
             // and "0.10".
             if (ask < bid)
             {
-                string strNum = s1.Substring(0, s1.Length - 2);
+                string strNum = strBid.Substring(0, strBid.Length - 2);
                 int i_pos = strNum.IndexOf(".");
                 int target = int.Parse(strNum.Replace(".", ""));
                 target += 1;
@@ -147,7 +147,7 @@ namespace HTMLToolKit
                     strDigits = "0" + strDigits;
                 strDigits = strDigits.Insert(i_pos, ".");
 
-                ask = double.Parse(strDigits + strFirstDigit, CultureInfo.InvariantCulture);
+                ask = double.Parse(strDigits + strAskDigits, CultureInfo.InvariantCulture);
             }
             return true;
 

@@ -211,11 +211,11 @@ namespace HTMLToolKit
                 reader.GoTo("<td", false);
                 reader.GoTo("<td", false);
                 reader.GoTo("<td", false);
-                string str = reader.ReadNextTag("span");
+                string strChange = reader.ReadNextTag("span");
                 // Direction comes only from the up arrow image; any other row is treated as
                 // negative.
-                bool bPositive = str.IndexOf("up_g.gif") > 0;
-                string strValue = HTMLReader.RemoveHTMLTags(str);
+                bool bPositive = strChange.IndexOf("up_g.gif") > 0;
+                string strValue = HTMLReader.RemoveHTMLTags(strChange);
                 strValue = strValue.Trim();
                 strValue = strValue.Replace("%", "");
 

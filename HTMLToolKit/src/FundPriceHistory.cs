@@ -33,13 +33,13 @@ namespace HTMLToolKit
             return dtReturn;
         }
         
-        private List<PRICE_PAIR> m_dPriceList = new List<PRICE_PAIR>();
-        private Hashtable m_dtIndex = new Hashtable();
+        private List<PRICE_PAIR> m_listPrices = new List<PRICE_PAIR>();
+        private Hashtable m_htDateIndex = new Hashtable();
 
         private void AddDateIndexPair(DateTime dt, int nIndex)
         {
             // Hashtable.Add throws on a duplicate date, so the same day cannot be added twice.
-            m_dtIndex.Add(GetDate(dt), nIndex);
+            m_htDateIndex.Add(GetDate(dt), nIndex);
         }
         public static int Date2Int(DateTime dt)
         {
@@ -47,17 +47,17 @@ namespace HTMLToolKit
         }
         public int GetIndexByDate(DateTime dt)
         {
-            if (!m_dtIndex.ContainsKey(GetDate(dt)))
+            if (!m_htDateIndex.ContainsKey(GetDate(dt)))
                 return -1;
-            return (int)m_dtIndex[GetDate(dt)];
+            return (int)m_htDateIndex[GetDate(dt)];
         }
 
         public void Clear()
         {
             m_dtBeginDate = DateTime.MinValue;
             m_dtEndDate = DateTime.MinValue;
-            m_dPriceList.Clear();
-            m_dtIndex.Clear();
+            m_listPrices.Clear();
+            m_htDateIndex.Clear();
         }
 
         /// <summary>
@@ -67,21 +67,21 @@ namespace HTMLToolKit
         {
             if (dPrice > 0)
             {
-                m_dPriceList.Add(new PRICE_PAIR(dt, dPrice));
-                AddDateIndexPair(dt, m_dPriceList.Count-1);
+                m_listPrices.Add(new PRICE_PAIR(dt, dPrice));
+                AddDateIndexPair(dt, m_listPrices.Count-1);
             }
         }
 
-        public double GetMA(int nSatrIndex, int nDays)
+        public double GetMA(int nStartIndex, int nDays)
         {
             // The window must fit, so 5 days from index 0 require at least 5 prices; otherwise
             // returns 0, which callers read as unknown.
-            if (nSatrIndex < 0 || nSatrIndex + nDays > m_dPriceList.Count)
+            if (nStartIndex < 0 || nStartIndex + nDays > m_listPrices.Count)
                 return 0;
 
             double retValue = 0;
-            for (int i = nSatrIndex; i < nSatrIndex + nDays; i++)
-                retValue += m_dPriceList[i].Price;
+            for (int i = nStartIndex; i < nStartIndex + nDays; i++)
+                retValue += m_listPrices[i].Price;
             return retValue / nDays;
         }
         public double GetMA(int nDays)
@@ -98,8 +98,8 @@ namespace HTMLToolKit
         {
             get
             {
-                if (m_dPriceList.Count > 0)
-                    return m_dPriceList[0].Price;
+                if (m_listPrices.Count > 0)
+                    return m_listPrices[0].Price;
                 return 0;
             }
         }
@@ -107,8 +107,8 @@ namespace HTMLToolKit
         {
             get
             {
-                if (m_dPriceList.Count > 1)
-                    return m_dPriceList[1].Price;
+                if (m_listPrices.Count > 1)
+                    return m_listPrices[1].Price;
                 return 0;
             }
         }

@@ -46,13 +46,13 @@ namespace HTMLToolKit
 
             // Stored only when both averages are positive, so ChangeRate stays 0 otherwise.
             m_dMA_Previous = dSecondLatestMAPrice;
-            double dPrecentChange = (dLatestMAPrice - dSecondLatestMAPrice) * 100 / dSecondLatestMAPrice;
-            if (Math.Abs(dPrecentChange) < 0.01)
+            double dPercentChange = (dLatestMAPrice - dSecondLatestMAPrice) * 100 / dSecondLatestMAPrice;
+            if (Math.Abs(dPercentChange) < 0.01)
             {
                 TREND = MF_TREND.TREND_NO_CHANGE;
                 return;
             }
-            else if (dPrecentChange > 0)
+            else if (dPercentChange > 0)
             {
                 TREND = MF_TREND.TREND_UP;
                 return;
@@ -78,12 +78,12 @@ namespace HTMLToolKit
         {
             get
             {
-                double dChageRate = ChangeRate * 100;
-                if (dChageRate > 0)
-                    return string.Format(PRICE_UP_TEMPLATE, dChageRate);
-                else if (dChageRate < 0)
-                    return string.Format(PRICE_DOWN_TEMPLATE, dChageRate);
-                return string.Format(PRICE_FLAT_TEMPLATE, dChageRate);
+                double dChangeRate = ChangeRate * 100;
+                if (dChangeRate > 0)
+                    return string.Format(PRICE_UP_TEMPLATE, dChangeRate);
+                else if (dChangeRate < 0)
+                    return string.Format(PRICE_DOWN_TEMPLATE, dChangeRate);
+                return string.Format(PRICE_FLAT_TEMPLATE, dChangeRate);
             }
         }
 
@@ -102,12 +102,12 @@ namespace HTMLToolKit
                 if (m_dLatestPrice <= 0 || m_dMA <= 0)
                     return "";
 
-                double dChageRate = (m_dLatestPrice - m_dMA) * 100 / m_dMA;
-                if (dChageRate > 0)
-                    return string.Format(PRICE_UP_TEMPLATE, dChageRate);
-                else if (dChageRate < 0)
-                    return string.Format(PRICE_DOWN_TEMPLATE, dChageRate);
-                return string.Format(PRICE_FLAT_TEMPLATE, dChageRate);
+                double dChangeRate = (m_dLatestPrice - m_dMA) * 100 / m_dMA;
+                if (dChangeRate > 0)
+                    return string.Format(PRICE_UP_TEMPLATE, dChangeRate);
+                else if (dChangeRate < 0)
+                    return string.Format(PRICE_DOWN_TEMPLATE, dChangeRate);
+                return string.Format(PRICE_FLAT_TEMPLATE, dChangeRate);
             }
         }
 
@@ -144,20 +144,20 @@ namespace HTMLToolKit
 
             // Distance of the latest price from the average in percent, e.g. 10.4 over 10.0 is 4,
             // the sell-at-top band.
-            double dPrecentChange = (dLatestPrice - MA) * 100 / MA;
+            double dPercentChange = (dLatestPrice - MA) * 100 / MA;
             // A value within 0.01 percent of zero is caught here first, so the next bands only see
             // larger moves.
-            if (Math.Abs(dPrecentChange) <= 0.01)
+            if (Math.Abs(dPercentChange) <= 0.01)
             {
                 m_strFundSuggestion = "Watch, direction unclear";
                 m_strFundSuggestionImage = "<img src='img/MA0.png' />";
             }
-            else if (dPrecentChange >= 3)
+            else if (dPercentChange >= 3)
             {
                 m_strFundSuggestion = "Watch to SELL at top";
                 m_strFundSuggestionImage = "<img src='img/MA2.png' />";
             }
-            else if (dPrecentChange >= 0 && dPrecentChange < 3)
+            else if (dPercentChange >= 0 && dPercentChange < 3)
             {
                 if (dLatestPrice > dSecondLatestPrice)
                 {
@@ -170,7 +170,7 @@ namespace HTMLToolKit
                     m_strFundSuggestionImage = "<img src='img/MA1.png' />";
                 }
             }
-            else if (dPrecentChange < 0 && dPrecentChange > -3)
+            else if (dPercentChange < 0 && dPercentChange > -3)
             {
                 // Counts as a pull back only when the price is rising and the average trend is up.
                 if (dLatestPrice > dSecondLatestPrice && TREND == MF_TREND.TREND_UP)
@@ -184,7 +184,7 @@ namespace HTMLToolKit
                     m_strFundSuggestionImage = "<img src='img/MA-1.png' />";
                 }
             }
-            else if (dPrecentChange <= -3)
+            else if (dPercentChange <= -3)
             {
                 if (TREND == MF_TREND.TREND_UP)
                 {

@@ -113,10 +113,10 @@ namespace HTMLToolKit
                     // History is newest first, so GetMA(5) averages indices 0 to 4 and GetMA(1, 5)
                     // averages 1 to 4 plus 5, the same window one day earlier.
                     m_ma_5.MA = PRICE(m_priceHistory.GetMA(5));
-                    double dSecondLatestPrice = m_priceHistory.GetMA(1, 5);
+                    double dSecondLatestMAPrice = m_priceHistory.GetMA(1, 5);
                     // Trend compares today's average with yesterday's; if either is 0 (too little
                     // history) the trend stays unknown.
-                    m_ma_5.SetTrend(m_ma_5.MA, dSecondLatestPrice);
+                    m_ma_5.SetTrend(m_ma_5.MA, dSecondLatestMAPrice);
                     // Runs after SetTrend because the suggestion reads TREND for the below-average
                     // cases.
                     m_ma_5.GetFundSuggestion(LatestPrice, SecondLatestPrice);
@@ -134,8 +134,8 @@ namespace HTMLToolKit
                     m_ma_10 = new MF_MA();
                     m_ma_10.LatestPrice = LatestPrice;
                     m_ma_10.MA = PRICE(m_priceHistory.GetMA(10));
-                    double dSecondLatestPrice = m_priceHistory.GetMA(1, 10);
-                    m_ma_10.SetTrend(m_ma_10.MA, dSecondLatestPrice);
+                    double dSecondLatestMAPrice = m_priceHistory.GetMA(1, 10);
+                    m_ma_10.SetTrend(m_ma_10.MA, dSecondLatestMAPrice);
                     m_ma_10.GetFundSuggestion(LatestPrice, SecondLatestPrice);
                     return m_ma_10;
                 }
@@ -151,8 +151,8 @@ namespace HTMLToolKit
                     m_ma_30 = new MF_MA();
                     m_ma_30.LatestPrice = LatestPrice;
                     m_ma_30.MA = PRICE(m_priceHistory.GetMA(30));
-                    double dSecondLatestPrice = m_priceHistory.GetMA(1, 30);
-                    m_ma_30.SetTrend(m_ma_30.MA, dSecondLatestPrice);
+                    double dSecondLatestMAPrice = m_priceHistory.GetMA(1, 30);
+                    m_ma_30.SetTrend(m_ma_30.MA, dSecondLatestMAPrice);
                     m_ma_30.GetFundSuggestion(LatestPrice, SecondLatestPrice);
                     return m_ma_30;
                 }
@@ -168,8 +168,8 @@ namespace HTMLToolKit
                     m_ma_60 = new MF_MA();
                     m_ma_60.LatestPrice = LatestPrice;
                     m_ma_60.MA = PRICE(m_priceHistory.GetMA(60));
-                    double dSecondLatestPrice = m_priceHistory.GetMA(1, 60);
-                    m_ma_60.SetTrend(m_ma_60.MA, dSecondLatestPrice);
+                    double dSecondLatestMAPrice = m_priceHistory.GetMA(1, 60);
+                    m_ma_60.SetTrend(m_ma_60.MA, dSecondLatestMAPrice);
                     m_ma_60.GetFundSuggestion(LatestPrice, SecondLatestPrice);
                     return m_ma_60;
                 }
@@ -185,8 +185,8 @@ namespace HTMLToolKit
                     m_ma_90 = new MF_MA();
                     m_ma_90.LatestPrice = LatestPrice;
                     m_ma_90.MA = PRICE(m_priceHistory.GetMA(90));
-                    double dSecondLatestPrice = m_priceHistory.GetMA(1, 90);
-                    m_ma_90.SetTrend(m_ma_90.MA, dSecondLatestPrice);
+                    double dSecondLatestMAPrice = m_priceHistory.GetMA(1, 90);
+                    m_ma_90.SetTrend(m_ma_90.MA, dSecondLatestMAPrice);
                     m_ma_90.GetFundSuggestion(LatestPrice, SecondLatestPrice);
                     return m_ma_90;
                 }
