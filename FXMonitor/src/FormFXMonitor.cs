@@ -555,7 +555,7 @@ namespace FXMonitor
                 FXTrigger ft = ListBoxGetTrigger(i);
                 if(ft==null)
                     continue;
-                FXRate rate = (FXRate)m_LatestFXQuote.GetQuote(ft.FxPair);
+                FXRate rate = m_LatestFXQuote.GetQuote(ft.FxPair);
                 if(null==rate)
                     continue;
 
@@ -725,16 +725,14 @@ namespace FXMonitor
             // The audio thread sets m_InAlerting while it loops. Skipping the tick then keeps a
             // second check from starting while an alert is still sounding, even though ticks keep
             // arriving during the modal MessageBox.
-            bool bInAlerting = m_InAlerting;
-            if (bInAlerting) return;
+            if (m_InAlerting) return;
             
             refreshToolStripMenuItem_Click(sender, e);
         }
 
         private void listView1_MouseMove(object sender, MouseEventArgs e)
         {
-            Point p = listView1.PointToClient(
-                new Point(System.Windows.Forms.Cursor.Position.X, System.Windows.Forms.Cursor.Position.Y));
+            Point p = listView1.PointToClient(System.Windows.Forms.Cursor.Position);
             ListViewItem lvi = listView1.GetItemAt(p.X, p.Y);
             ListViewItem.ListViewSubItem lv = null;
             if(lvi!=null)

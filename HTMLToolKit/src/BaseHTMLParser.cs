@@ -15,8 +15,7 @@ namespace HTMLToolKit
             if (nIndex < 0)
                 return "";
             // Returns the text after the tag, e.g. "ab<tr>cd" with "<tr>" gives "cd".
-            strHTML = strHTML.Substring(nIndex + strTag.Length, strHTML.Length - strTag.Length - nIndex);
-            return strHTML;
+            return strHTML.Substring(nIndex + strTag.Length, strHTML.Length - strTag.Length - nIndex);
         }
         public static string Extract(string strHTML, string strEndTag)
         {

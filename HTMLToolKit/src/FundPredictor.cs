@@ -58,8 +58,7 @@ namespace HTMLToolKit
             GetHoldings(strMainPage);
 
             string strDateTime = "";
-            double dLatestValue = GetLastestValue(strMainPage, ref strDateTime);
-            m_dLatestPrice = dLatestValue;
+            m_dLatestPrice = GetLastestValue(strMainPage, ref strDateTime);
             if (strDateTime.Length > 0)
                 m_dtLatestPriceDate = GetDateTime(strDateTime, DateTime.MinValue);
 

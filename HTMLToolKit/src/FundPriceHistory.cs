@@ -29,8 +29,7 @@ namespace HTMLToolKit
         /// </summary>
         public static DateTime GetDate(DateTime dt)
         {
-            DateTime dtReturn = new DateTime(dt.Year, dt.Month, dt.Day);
-            return dtReturn;
+            return new DateTime(dt.Year, dt.Month, dt.Day);
         }
         
         private List<PRICE_PAIR> m_listPrices = new List<PRICE_PAIR>();

@@ -82,7 +82,7 @@ namespace HTMLToolKit
         public static string MSN_PriceHistoryLink(string strSymbol, DateTime dtBegin, DateTime dtEnd)
         {
             string format = @"http://moneycentral.msn.com/investor/charts/chartdl.aspx?PT=7&compsyms=&D4=1&DD=1&D5=0&DCS=2&MA0=0&MA1=0&CP=1&&C9=-1&CF=0&D7=&D6=&showtablbt=View+price+history+with+dividends%2Fsplits&nocookie=1&SZ=0&C5={0}&C5D={1}&C6={2}&C7={3}&C7D={4}&C8={5}&symbol={6}";
-            string link = string.Format(format,
+            return string.Format(format,
                 dtBegin.Month,
                 dtBegin.Day,
                 dtBegin.Year,
@@ -90,7 +90,6 @@ namespace HTMLToolKit
                 dtEnd.Day,
                 dtEnd.Year,
                 strSymbol);
-            return link;
         }
 
         /// <summary>
