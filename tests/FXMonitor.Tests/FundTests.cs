@@ -8,7 +8,8 @@ using Xunit;
 namespace FXMonitor.Tests
 {
     /// <summary>
-    /// Jobs 13 and 14 against the stand-in's DEMOX fund, and the rules under them.
+    /// MutualFund.Load and FundPredictor.GetQuote against the stand-in's DEMOX fund, and the rules
+    /// under them.
     /// </summary>
     public class FundTests
     {

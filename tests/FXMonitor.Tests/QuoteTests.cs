@@ -11,7 +11,7 @@ using Xunit;
 namespace FXMonitor.Tests
 {
     /// <summary>
-    /// Job 7 and 12: Refresh Quote against the stand-in rates page, and the rules under it.
+    /// Refresh Quote and FXRateReceiver against the stand-in rates page, and the rules under them.
     /// </summary>
     public class QuoteTests : IDisposable
     {

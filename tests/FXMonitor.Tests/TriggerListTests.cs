@@ -9,7 +9,7 @@ using Xunit;
 namespace FXMonitor.Tests
 {
     /// <summary>
-    /// Jobs 1 to 6, 8 and 9: the trigger list, its file, the frequency and the tray.
+    /// The trigger list, its file, the frequency and the tray.
     /// </summary>
     public class TriggerListTests : IDisposable
     {
