@@ -78,22 +78,22 @@ namespace FXMonitor
                 return -1;
             int nIndex = listView1.Items.Count;
 
-            ListViewItem items = new ListViewItem();
-            items.Text = string.Format("{0}", nIndex+1);
-            items.SubItems.Add(FXRate.TypeToString(trigger.FxPair));
-            items.SubItems.Add(trigger.IsSellTriger?"Bid(Sell)":"Ask(Buy)");
-            items.SubItems.Add(trigger.IsGreaterTrigger?">=":"<=");
-            items.SubItems.Add(string.Format("{0:0.0000}",trigger.TriggerPrice));
-            items.SubItems.Add("");
-            items.SubItems.Add(trigger.Active?"On":"Off");
-            items.SubItems.Add(trigger.LatestTriggeredTime==DateTime.MinValue?"":trigger.LatestTriggeredTime.ToString());
-            items.SubItems.Add(trigger.AlertAudioFilePath);
+            ListViewItem item = new ListViewItem();
+            item.Text = string.Format("{0}", nIndex+1);
+            item.SubItems.Add(FXRate.TypeToString(trigger.FxPair));
+            item.SubItems.Add(trigger.IsSellTriger?"Bid(Sell)":"Ask(Buy)");
+            item.SubItems.Add(trigger.IsGreaterTrigger?">=":"<=");
+            item.SubItems.Add(string.Format("{0:0.0000}",trigger.TriggerPrice));
+            item.SubItems.Add("");
+            item.SubItems.Add(trigger.Active?"On":"Off");
+            item.SubItems.Add(trigger.LatestTriggeredTime==DateTime.MinValue?"":trigger.LatestTriggeredTime.ToString());
+            item.SubItems.Add(trigger.AlertAudioFilePath);
 
             // The Tag is the only place the trigger is kept. Checking and saving both read it from
             // here.
-            items.Tag = trigger;
+            item.Tag = trigger;
 
-			listView1.Items.Add(items);
+			listView1.Items.Add(item);
 
             return nIndex;
         }
@@ -116,18 +116,18 @@ namespace FXMonitor
             if(trigger==null)
                 return -2;
 
-            ListViewItem items = listView1.Items[nIndex];
-            items.SubItems[1].Text = FXRate.TypeToString(trigger.FxPair);
-            items.SubItems[2].Text = trigger.IsSellTriger?"Bid(Sell)":"Ask(Buy)";
-            items.SubItems[3].Text = trigger.IsGreaterTrigger?">=":"<=";
-            items.SubItems[4].Text = string.Format("{0:0.0000}", trigger.TriggerPrice);
+            ListViewItem item = listView1.Items[nIndex];
+            item.SubItems[1].Text = FXRate.TypeToString(trigger.FxPair);
+            item.SubItems[2].Text = trigger.IsSellTriger?"Bid(Sell)":"Ask(Buy)";
+            item.SubItems[3].Text = trigger.IsGreaterTrigger?">=":"<=";
+            item.SubItems[4].Text = string.Format("{0:0.0000}", trigger.TriggerPrice);
             // The quote cell is cleared until the next check fills it again.
-            items.SubItems[5].Text = "";
-            items.SubItems[6].Text = trigger.Active?"On":"Off";
-            items.SubItems[7].Text = trigger.LatestTriggeredTime==DateTime.MinValue?"":trigger.LatestTriggeredTime.ToString();
-            items.SubItems[8].Text = trigger.AlertAudioFilePath;
+            item.SubItems[5].Text = "";
+            item.SubItems[6].Text = trigger.Active?"On":"Off";
+            item.SubItems[7].Text = trigger.LatestTriggeredTime==DateTime.MinValue?"":trigger.LatestTriggeredTime.ToString();
+            item.SubItems[8].Text = trigger.AlertAudioFilePath;
 
-            items.Tag = trigger;
+            item.Tag = trigger;
 
             return nIndex;
         }

@@ -33,16 +33,15 @@ namespace HTMLToolKit
         }
 
         /// <summary>
-        /// Lowercases both when bCaseSensitive is true, so true here means a case-insensitive
-        /// match.
+        /// Lowercases both when bIgnoreCase is true, for a case-insensitive match.
         /// </summary>
-        public bool GoTo(string strKey, bool bCaseSensitive)
+        public bool GoTo(string strKey, bool bIgnoreCase)
         {
             if (strKey == null || strKey.Length <= 0)
                 return false;
 
             string strOrg = m_strContent;
-            if (bCaseSensitive)
+            if (bIgnoreCase)
             {
                 strOrg = strOrg.ToLower();
                 strKey = strKey.ToLower();
@@ -198,9 +197,9 @@ namespace HTMLToolKit
         /// <summary>
         /// Finds the href of the nearest &lt;a before strKey, lowercased.
         /// </summary>
-        public string GetLink(string strKey, bool bCaseSensitive)
+        public string GetLink(string strKey, bool bIgnoreCase)
         {
-            if (!GoTo(strKey, bCaseSensitive))
+            if (!GoTo(strKey, bIgnoreCase))
                 return "";
 
             string strData = m_strContent.Substring(0, m_nCurCursor).ToLower();
